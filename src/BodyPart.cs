@@ -28,7 +28,7 @@ public class BodyPart : CleanupEntity {
 	public Rigidbody2D rigidBody;
 
 	[InjectService]
-	private Game2 game;
+	private Game game;
 
 	private bool hitGround;
 

@@ -21,6 +21,11 @@ public class CameraController : Service {
 
 	private Transform target;
 
+	private Vector3 shakeOffset;
+	private float shakeTimeLeft;
+	private const float shakeTime = 0.3f;
+	private const float shakeAmount = 0.2f;
+
 	public override void Create() {
 		base.Create();
 		originalOrthogonalSize = this.camera.orthographicSize;
@@ -40,6 +45,13 @@ public class CameraController : Service {
 		Vector2 max = camera.ViewportToWorldPoint(new Vector3(1, 1, camera.nearClipPlane));
 
 		return new Rect() { xMin = min.x, xMax = max.x, yMin = min.y, yMax = max.y };
+	}
+
+	/// <summary>
+	/// Jolts the view for a moment; it then settles back where it was.
+	/// </summary>
+	public void Shake() {
+		shakeTimeLeft = shakeTime;
 	}
 
 	public void Follow(Transform target) {
@@ -65,6 +77,9 @@ public class CameraController : Service {
 	}
 
 	public override void UpdateEntity(float dt) {
+		camera.transform.localPosition -= shakeOffset;
+		shakeOffset = Vector3.zero;
+
 		if(target != null) {
 			Vector2 targetPos = target.position;
 			float width = GetCameraRect().width;
@@ -91,6 +106,13 @@ public class CameraController : Service {
 			}
 
 			transform.localPosition = new Vector3(targetPos.x, targetPos.y, transform.localPosition.z);
+		}
+
+		// The offset shrinks as the shake runs out and is taken off again next frame.
+		if(shakeTimeLeft > 0) {
+			shakeTimeLeft -= dt;
+			shakeOffset = game.rand.onUnitCircle * shakeAmount * Mathf.Max(0, shakeTimeLeft / shakeTime);
+			camera.transform.localPosition += shakeOffset;
 		}
 	}
 }

@@ -52,9 +52,9 @@ public class NewPidgeon : CleanupEntity, Victim {
     public Transform poopPosition;
 
     [InjectService]
-    private Game2 game;
+    private Game game;
     [InjectService]
-    private CameraController2 cameraController;
+    private CameraController cameraController;
     [InjectService]
     private HatController hatController;
 

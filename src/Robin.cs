@@ -11,9 +11,9 @@ using UnityEngine.SceneManagement;
 public class Robin : UpdatableEntity {
 
     [InjectService]
-    private Game2 game;
+    private Game game;
     [InjectService]
-    private CameraController2 cameraController;
+    private CameraController cameraController;
     [InjectService]
     private HatController hatController;
 

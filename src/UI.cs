@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class UI : Service {
     [InjectService]
-    private Game2 game;
+    private Game game;
     public TextMeshProUGUI mullaLabel;
     public TextMeshProUGUI healthLabel;
     public Image healthBorder;

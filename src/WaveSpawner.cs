@@ -8,9 +8,9 @@ using UnityEngine;
 /// </summary>
 class WaveSpawner : UpdatableEntity {
     [InjectService]
-    protected Game2 game;
+    protected Game game;
     [InjectService]
-    protected CameraController2 cameraController;
+    protected CameraController cameraController;
     public NewPidgeon pidgeonPrefab;
     public List<PidgeonConfig> configs;
     public List<BodyConfig> bodyConfigs;
