@@ -172,7 +172,7 @@ public static class Scenes {
 		arrow.body = Body(arrowRoot, 0.5f);
 		arrow.collider = arrowRoot.AddComponent<BoxCollider2D>();
 		((BoxCollider2D)arrow.collider).size = new Vector2(0.8f, 0.15f);
-		arrow.speed = 25;
+		arrow.speed = 40;
 		Art(arrowRoot, "arrow");
 		arrowRoot.transform.ChangeLayersRecursively(arrowLayer);
 		robin.arrowPrefab = arrow;
@@ -223,7 +223,7 @@ public static class Scenes {
 		pouch.body = Body(root, 1);
 		pouch.body.isKinematic = true;
 		pouch.collider = root.AddComponent<BoxCollider2D>();
-		((BoxCollider2D)pouch.collider).size = new Vector2(5, 5);
+		((BoxCollider2D)pouch.collider).size = new Vector2(8, 8);
 		pouch.collider.enabled = false;
 		pouch.joint = root.AddComponent<HingeJoint2D>();
 		pouch.coinPrefab = coin;

@@ -13,7 +13,7 @@ public class NewArrow : CleanupEntity {
 
 	public void Init(Vector3 position, Vector3 direction) {
 		transform.position = position;
-		body.velocity = (Vector2)direction.normalized * speed;
+		body.velocity = ((Vector2)direction).normalized * speed;
 		TurnAlongPath();
 	}
 
