@@ -59,7 +59,6 @@ public static class Commands {
 		SpriteRenderer sprite = o.GetComponent<SpriteRenderer>();
 		Image image = o.GetComponent<Image>();
 		TextMeshProUGUI text = o.GetComponent<TextMeshProUGUI>();
-		Renderer renderer = o.GetComponent<Renderer>();
 		if(sprite != null && sprite.enabled) {
 			return "sprite " + (sprite.sprite == null ? "none" : sprite.sprite.name);
 		} else if(image != null) {
@@ -67,8 +66,6 @@ public static class Commands {
 			return "image " + (image.sprite == null ? "" : image.sprite.name + " ") + image.color + " " + size.x.ToString("0") + "x" + size.y.ToString("0");
 		} else if(text != null) {
 			return "text \"" + text.text + "\"";
-		} else if(renderer != null && renderer.enabled) {
-			return "mesh";
 		}
 		return null;
 	}

@@ -21,7 +21,6 @@ namespace UnityEngine {
 		internal static List<Object> destroyQueue = new List<Object>();
 		internal static List<Timer> timers = new List<Timer>();
 		internal static string pendingLoad;
-		internal static LoadSceneMode pendingMode;
 		internal static Dictionary<string, int> layers = new Dictionary<string, int>();
 		static int building, frame;
 		static double time;
@@ -73,8 +72,7 @@ namespace UnityEngine {
 			if (pendingLoad != null) {
 				string name = pendingLoad;
 				pendingLoad = null;
-				if (pendingMode == LoadSceneMode.Additive) Build(scenes[name]);
-				else Load(name);
+				Load(name);
 			}
 		}
 
@@ -203,13 +201,12 @@ namespace UnityEngine {
 }
 
 namespace UnityEngine.SceneManagement {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public static class SceneManager {
-		/// Takes effect at the end of the current frame.
+		/// Takes effect at the end of the current frame; the current scene's objects go.
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) {
 			Frames.pendingLoad = sceneName;
-			Frames.pendingMode = mode;
 		}
 	}
 }

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public enum KeyCode {
 		None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		Space, Return, Escape, LeftShift, UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0, Mouse1
+		Space, Return, Escape, LeftShift, UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0
 	}
 
 	public static class Input {
@@ -18,7 +17,6 @@ namespace UnityEngine {
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 

@@ -158,7 +158,6 @@ namespace UnityEngine {
 			Frames.Resume(this, routine);
 			return new Coroutine();
 		}
-		public void StopAllCoroutines() => Frames.timers.ForEach(t => { if (t.owner == this && t.routine != null) t.dead = true; });
 	}
 
 	public sealed class Coroutine { }

@@ -15,10 +15,6 @@ public class GameTests : IDisposable {
 		session.Dispose();
 	}
 
-	private int Count(string text) {
-		return Regex.Matches(session.Output, Regex.Escape(text)).Count;
-	}
-
 	[Fact]
 	public void MenuPlaysTheThemeAndStartGameLoadsTheGame() {
 		session.Run("frames 1");
@@ -68,7 +64,7 @@ public class GameTests : IDisposable {
 			session.Run("release Mouse0", "frames 1", "press Mouse0", "frames 1");
 		}
 		Assert.Equal(30, session.All<NewArrow>().Count);
-		Assert.InRange(Count("play: bow"), 1, 5);
+		Assert.InRange(Regex.Matches(session.Output, "play: bow").Count, 1, 5);
 	}
 
 	[Fact]
