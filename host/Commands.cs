@@ -18,19 +18,33 @@ public static class Commands {
 		}
 		switch(words[0]) {
 			case "frames":
-				for(int i = int.Parse(words[1]); i > 0; i--) {
+				int count = 0;
+				if(words.Length < 2 || !int.TryParse(words[1], out count)) {
+					Console.WriteLine("frames takes a number");
+				}
+				for(; count > 0; count--) {
 					Frames.Step();
 				}
 				break;
 			case "press":
 			case "release":
-				Frames.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), words[0] == "press");
+				KeyCode key;
+				if(words.Length < 2 || !Enum.TryParse(words[1], out key)) {
+					Console.WriteLine(words[0] + " takes a KeyCode name");
+				} else {
+					Frames.SetKey(key, words[0] == "press");
+				}
 				break;
 			case "mouse":
 				Frames.SetMouse(new Vector2(Number(words[1]), Number(words[2])));
 				break;
 			case "call":
-				Frames.SceneObjects().First(o => o.name == "Menu").SendMessage(words[1]);
+				GameObject menu = Frames.SceneObjects().FirstOrDefault(o => o.name == "Menu");
+				if(menu == null) {
+					Console.WriteLine("no menu in scene " + Frames.sceneName);
+				} else {
+					menu.SendMessage(words[1]);
+				}
 				break;
 			case "show":
 				Console.Write(Show());
