@@ -56,11 +56,7 @@ public abstract class Interpolator<T> {
 		}
 
 		float duration = getDuration();
-		if(looping && duration > 0) {
-			time %= duration;
-		}
-
-		value = Evaluate(time);
+		value = Evaluate(looping && duration > 0 ? time % duration : time);
 		return value;
 	}
 
@@ -91,10 +87,10 @@ public abstract class Interpolator<T> {
 	}
 
 	/// <summary>
-	/// A looping interpolator never finishes.
+	/// Finished once the whole sequence has run, also when looping.
 	/// </summary>
 	public bool isFinished() {
-		return !looping && time >= getDuration();
+		return time >= getDuration();
 	}
 
 	public float getDuration() {

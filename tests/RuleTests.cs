@@ -20,8 +20,10 @@ public class RuleTests {
 		ValueInterpolator loop = new ValueInterpolator(0, true);
 		loop.addTarget(10, 1);
 		loop.addTarget(0, 1);
-		Assert.Equal(5, loop.update(2.5f), 4);
+		Assert.Equal(5, loop.update(0.5f), 4);
 		Assert.False(loop.isFinished());
+		Assert.Equal(5, loop.update(2f), 4);
+		Assert.True(loop.isFinished());
 	}
 
 	[Fact]
