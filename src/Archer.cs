@@ -199,7 +199,7 @@ public class Archer : UpdatableEntity {
 	 *--------------------------*/
 	private void SpawnBlood(Vector2 pos, Vector2 dir) {
 		BodyPart bloodPart = InstantiateEntity(bloodPrefab);
-		bloodPart.Init(transform.position, dir);
+		bloodPart.Init(pos, dir);
 	}
 
 	/// <summary>

@@ -60,7 +60,7 @@ public class CustomTexture : BaseMonoBehaviour
             UnityEngine.Debug.Log("Enabling CustomTexture for " + this.gameObject.name + ", set playing to " + this.playing + "...");
         }
         this.refresh();
-        // Counts enabled instances; it drops in both OnDisable and OnDestroy.
+        // Counts enabled instances; it drops in OnDisable, which Unity also sends before OnDestroy.
         CustomTexture.nCustomTextures++;
     }
 
@@ -79,7 +79,6 @@ public class CustomTexture : BaseMonoBehaviour
         {
             MaterialManager.destroyMaterial(this.customizedMaterial);
         }
-        CustomTexture.nCustomTextures--;
     }
 
     public void OnValidate()

@@ -27,14 +27,15 @@ public class Flocker : UpdatableEntity {
 			.Where(x => x != null && x != this)
 			.ToList();
 
-		Vector3 center = GetCenterOfMass(flockers);
-		// The result is an absolute world position, not an offset from this bird, and a hundredth
-		// of it is added each frame.
-		transform.position += center / 100f;
+		if(flockers.Count > 0) {
+			Vector2 center = GetCenterOfMass(flockers);
+			// Moves a hundredth of the way toward the neighbours' centre each frame.
+			transform.position += (Vector3)((center - (Vector2)transform.position) / 100f);
 
-		Vector2 avgVelocity = GetAverageVelocity(flockers);
-		// Adds one eighth of the neighbours' average velocity every frame.
-		body.velocity += avgVelocity / 8f;
+			Vector2 avgVelocity = GetAverageVelocity(flockers);
+			// Changes velocity by an eighth of the difference to the neighbours' average.
+			body.velocity += (avgVelocity - body.velocity) / 8f;
+		}
 
 	}
 

@@ -120,10 +120,13 @@ public class ArcherTests {
 		GameObject rock = new GameObject("rock");
 		rock.AddComponent<Rigidbody2D>().isKinematic = true;
 		rock.AddComponent<BoxCollider2D>();
-		rock.transform.position = archer.transform.position;
+		rock.transform.position = archer.transform.position + new Vector3(0, 0.5f);
+		Vector3 collision = archer.transform.position + new Vector3(0, 0.25f);
 		Frames.Step();
 		List<float> vx = engine.GetAllEntities().OfType<BodyPart>().Select(b => b.rigidBody.velocity.x).OrderBy(x => x).ToList();
 		Assert.Equal(3, vx.Count);
 		Assert.True(vx[0] < 0 && vx[2] > 0);
+		// Each starts at the contact point, not at the archer's centre.
+		Assert.All(engine.GetAllEntities().OfType<BodyPart>(), b => Rig.Near(collision, b.transform.position));
 	}
 }

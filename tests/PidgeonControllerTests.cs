@@ -50,7 +50,7 @@ public class PidgeonControllerTests {
 		engine.InstantiateEntity(prefab, new Vector3(100, 0)).body.velocity = new Vector2(0, 80);
 		b.body.velocity = new Vector2(8, 0);
 		Frames.Step();
-		// Only b, not a itself nor the far one: a hundredth of b's place, an eighth of its velocity.
+		// Only b, not a itself nor the far one: a hundredth of the way to b, an eighth of the velocity difference.
 		Rig.Near(new Vector2(1, 0), a.body.velocity);
 		Rig.Near(new Vector3(0.01f + 1f / 60, 0), a.transform.position);
 	}

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using DynamicMeshSystem;
+using PoseAnimation;
 using UnityEngine;
 using Xunit;
 
@@ -42,5 +44,44 @@ public class RuleTests {
 		Assert.Equal(2, GameOverData.collection.Count);
 		HatController next = new GameObject("hats").AddComponent<HatController>();
 		Assert.True(next.AddHat(hats[0]));
+	}
+
+	[Fact]
+	public void FlockerSteersByDifferencesCircleClosesItsRimTextureCountDropsOnceAndPoseRemovalStaysInTheList() {
+		EntityEngine engine = Rig.Engine();
+		Flocker prefab = Rig.Prefab<Flocker>();
+		prefab.neighbourhoodRadius = 5;
+		prefab.body = prefab.gameObject.AddComponent<Rigidbody2D>();
+		prefab.body.isKinematic = true;
+		prefab.gameObject.AddComponent<CircleCollider2D>();
+		Flocker bird = engine.InstantiateEntity(prefab, new Vector3(10, 0));
+		engine.InstantiateEntity(prefab, new Vector3(8, 0)).body.velocity = new Vector2(4, 0);
+		engine.InstantiateEntity(prefab, new Vector3(9, 1.5f)).body.velocity = new Vector2(4, 0);
+		bird.body.velocity = new Vector2(4, 0);
+		Frames.Step();
+		// A hundredth of the way toward the centre (8.5, 0.75); the same velocity as the others stays.
+		Rig.Near(new Vector2(4, 0), bird.body.velocity);
+		Rig.Near(new Vector3(9.985f + 4f / 60, 0.0075f), bird.transform.position);
+
+		Triangle last = PrimitiveUtils.GenerateCircleTrianglesWithCenter(5, false)[4];
+		Assert.Equal(new[] { 0, 1, 5 }, new[] { last.a, last.b, last.c });
+
+		int count = CustomTexture.nCustomTextures;
+		CustomTexture one = TextureTests.Textured(null), two = TextureTests.Textured(null);
+		Assert.Equal(count + 2, CustomTexture.nCustomTextures);
+		Object.Destroy(one.gameObject);
+		Object.Destroy(two.gameObject);
+		Frames.Step();
+		Assert.Equal(count, CustomTexture.nCustomTextures);
+
+		PoseAnimator animator = new PoseAnimator();
+		Pose first = new Pose(), second = new Pose(Vector3.one, Vector3.zero, Vector3.one);
+		animator.AddPose(first, 0);
+		animator.AddPose(second, 0.6f);
+		animator.Update(0.8f);
+		animator.RemovePose(first);
+		Assert.Equal(Vector3.one, animator.Update(0.8f).position);
+		animator.RemovePose(second);
+		Assert.Throws<PoseNotFoundException>(() => animator.Update(0.8f));
 	}
 }

@@ -6,7 +6,7 @@ public class TextureTests {
 	public TextureTests() { Frames.Reset(); }
 
 	/// A CustomTexture with its fields filled before it wakes, as in a loaded scene; more components by the caller.
-	static CustomTexture Textured(Texture texture, System.Action<GameObject> more = null) {
+	internal static CustomTexture Textured(Texture texture, System.Action<GameObject> more = null) {
 		CustomTexture ct = null;
 		Frames.Build(() => {
 			ct = new GameObject("textured").AddComponent<CustomTexture>();

@@ -34,7 +34,7 @@ namespace DynamicMeshSystem {
 				triangles[i] = new Triangle(
 					0,
 					(vertexCount + (i + 1) * invertedFactor) % vertexCount + 1,
-					(vertexCount + (i + 2) * invertedFactor) % vertexCount + 1);
+					(2 * vertexCount + (i + 2) * invertedFactor) % vertexCount + 1);
 			}
 
 			return triangles;

@@ -147,6 +147,11 @@ namespace PoseAnimation
             {
                 index = 1;
             }
+            // Past the last pose (or with only one), the last entry is taken.
+            if (index >= poses.Count)
+            {
+                index = poses.Count - 1;
+            }
             return poses[index];
         }
 
