@@ -49,8 +49,17 @@ public class PidgeonControllerTests {
 		Flocker b = engine.InstantiateEntity(prefab, new Vector3(1, 0));
 		engine.InstantiateEntity(prefab, new Vector3(100, 0)).body.velocity = new Vector2(0, 80);
 		b.body.velocity = new Vector2(8, 0);
+		Flocker bird = engine.InstantiateEntity(prefab, new Vector3(50, 0));
+		engine.InstantiateEntity(prefab, new Vector3(48, 0)).body.velocity = new Vector2(4, 0);
+		engine.InstantiateEntity(prefab, new Vector3(49, 1.5f)).body.velocity = new Vector2(4, 0);
+		bird.body.velocity = new Vector2(4, 0);
 		Frames.Step();
-		// Only b, not a itself nor the far one: a hundredth of the way to b, an eighth of the velocity difference.
+		// Away from the origin too: a hundredth of the way toward the centre (48.5, 0.75); its
+		// velocity, the same as the others', stays.
+		Rig.Near(new Vector2(4, 0), bird.body.velocity);
+		Rig.Near(new Vector3(49.985f + 4f / 60, 0.0075f), bird.transform.position);
+		// Only b, not a itself nor the far ones: a hundredth of the way to b, an eighth of the
+		// velocity difference.
 		Rig.Near(new Vector2(1, 0), a.body.velocity);
 		Rig.Near(new Vector3(0.01f + 1f / 60, 0), a.transform.position);
 	}

@@ -47,22 +47,7 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void FlockerSteersByDifferencesCircleClosesItsRimTextureCountDropsOnceAndPoseRemovalStaysInTheList() {
-		EntityEngine engine = Rig.Engine();
-		Flocker prefab = Rig.Prefab<Flocker>();
-		prefab.neighbourhoodRadius = 5;
-		prefab.body = prefab.gameObject.AddComponent<Rigidbody2D>();
-		prefab.body.isKinematic = true;
-		prefab.gameObject.AddComponent<CircleCollider2D>();
-		Flocker bird = engine.InstantiateEntity(prefab, new Vector3(10, 0));
-		engine.InstantiateEntity(prefab, new Vector3(8, 0)).body.velocity = new Vector2(4, 0);
-		engine.InstantiateEntity(prefab, new Vector3(9, 1.5f)).body.velocity = new Vector2(4, 0);
-		bird.body.velocity = new Vector2(4, 0);
-		Frames.Step();
-		// A hundredth of the way toward the centre (8.5, 0.75); the same velocity as the others stays.
-		Rig.Near(new Vector2(4, 0), bird.body.velocity);
-		Rig.Near(new Vector3(9.985f + 4f / 60, 0.0075f), bird.transform.position);
-
+	public void CircleClosesItsRimTextureCountDropsOnceAndPoseRemovalStaysInTheList() {
 		Triangle last = PrimitiveUtils.GenerateCircleTrianglesWithCenter(5, false)[4];
 		Assert.Equal(new[] { 0, 1, 5 }, new[] { last.a, last.b, last.c });
 
