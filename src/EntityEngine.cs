@@ -148,7 +148,7 @@ public class EntityEngine : BaseMonoBehaviour {
 	/// <summary>
 	/// A requested type matches the first prefab assignable to it, so asking for a base type can
 	/// create a subclass. The service is stored under the requested type, while RegisterEntity also
-	/// stores it under its concrete type.
+	/// stores it under its concrete type; one already made under that concrete type is reused.
 	/// </summary>
 	public Service GetService(Type t) {
 		if(!services.ContainsKey(t)) {
@@ -156,6 +156,11 @@ public class EntityEngine : BaseMonoBehaviour {
 			Service servicePrefab = servicePrefabs.Find(e => t.IsAssignableFrom(e.GetType()));
 			if(servicePrefab == null) {
 				throw new ServiceNotFoundException(t);
+			}
+
+			if(services.ContainsKey(servicePrefab.GetType())) {
+				services[t] = services[servicePrefab.GetType()];
+				return services[t];
 			}
 
 			services[t] = Instantiate(servicePrefab);

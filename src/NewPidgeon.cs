@@ -237,7 +237,7 @@ public class NewPidgeon : CleanupEntity, Victim {
             if (bonus > Mathf.Abs(angle)) {
                 bonus = Mathf.Abs(angle);
             }
-            angle -= sgn * bonus;
+            angle -= Mathf.Sign(angle) * bonus;
         } else {
             angle += sgn * 150 * dt;
             if (Mathf.Abs(angle) > maxRotateAngle) {

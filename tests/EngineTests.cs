@@ -27,6 +27,9 @@ public class EngineTests {
 		Assert.IsType<SubSvc>(a.seen);
 		Assert.Same(a.seen, b.seen);
 		Assert.Same(a.seen, engine.GetService<SubSvc>());
+		// Made under its own type first, it is still the one that the base type gets.
+		EntityEngine other = Rig.Engine(Rig.Prefab<SubSvc>());
+		Assert.Same(other.GetService<SubSvc>(), other.GetService<Svc>());
 		Frames.Step();
 		Assert.Equal(1, a.updates);
 	}

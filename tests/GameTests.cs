@@ -76,6 +76,11 @@ public class GameTests : IDisposable {
 		Assert.True(first.body.velocity.x < 0);
 
 		WaveSpawner wave = session.All<WaveSpawner>()[0];
+		NewPidgeon diver = wave.SpawnPidgeon(wave.configs[0], 0);
+		diver.QueueTargetY(-1);
+		session.Run("frames 60");
+		// Level again after its dive, the pigeon has tilted back upright.
+		Assert.Equal(0, diver.rotateContainer.localEulerAngles.z);
 		Assert.True(session.RunUntil(() => session.All<WaveSpawner>().Any(w => w != wave), 1800));
 		PidgeonUI announcement = session.All<PidgeonUI>()[0];
 		session.Run("frames 1");
