@@ -159,7 +159,7 @@ public static class Scenes {
 		robin.deceleration = 12;
 		robin.maxSpeed = 6;
 		robin.hitHealthSpeed = 1;
-		robin.coinBonusMultiplier = 1;
+		robin.coinBonusMultiplier = 0.05f;
 		robin.bowSounds = new List<AudioClip> { Sound("bow") };
 		robin.chirpSound = Sound("chirp");
 		robin.bloodPrefab = blood;

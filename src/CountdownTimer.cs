@@ -32,8 +32,9 @@ public class CountdownTimer
 
     public bool Update(float dt)
 	{
-		// An idle or expired timer never fires again until restarted.
-		if (timeLeft <= 0f)
+		// An idle or expired one-shot timer never fires again until restarted; a repeat timer
+		// behind by more than a period fires on each update until it has caught up.
+		if (timeLeft <= 0f && !repeat)
 		{
 			return false;
 		}

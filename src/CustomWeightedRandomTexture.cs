@@ -35,9 +35,9 @@ public class CustomWeightedRandomTexture : BaseMonoBehaviour
         float remaining = RandomUtility.Range(0f, totalWeight);
         int idx = 0;
         // Walks the entries until the draw is used up; e.g. weights 1, 3 with draw 2.5 gives 1.5
-        // after the first and -1.5 after the second, so index 1. A draw at the top of the range
-        // can step past the end if floats round.
-        while ((remaining -= textures[idx].weight) > 0f)
+        // after the first and -1.5 after the second, so index 1. A draw that floats leave unused
+        // at the top of the range stops at the last entry.
+        while ((remaining -= textures[idx].weight) > 0f && idx < textures.Length - 1)
         {
             idx++;
         }
@@ -63,9 +63,8 @@ public class CustomWeightedRandomTexture : BaseMonoBehaviour
     public void setRandomOtherTexture()
     {
         int pick = this.getRandomPick();
-        // Draws again until the pick differs, so it never ends if only the current entry has
-        // weight.
-        while (pick == this.currentTextureIndex && this.textures.Length > 1)
+        // Draws again until the pick differs; if only the current entry has weight, it stays.
+        while (pick == this.currentTextureIndex && this.textures.Length > 1 && this.totalWeight > this.textures[this.currentTextureIndex].weight)
         {
             pick = this.getRandomPick();
         }

@@ -206,7 +206,7 @@ public class Robin : UpdatableEntity {
 
     public void AddMulla(int value) {
         mulla += value;
-        health = Mathf.Clamp01(health);
+        health = Mathf.Clamp01(health + value * coinBonusMultiplier);
     }
 
     public int GetMullas() {

@@ -133,10 +133,15 @@ public class GameTests : IDisposable {
 	public void RobinTouchingACoinGetsItsMoneyOnTheHud() {
 		session.EnterGame();
 		Robin robin = session.Game.robin;
-		Coin coin = robin.entityEngine.InstantiateEntity(session.PidgeonInView().coinPrefab, robin.transform.position);
+		NewPidgeon pidgeon = session.PidgeonInView();
+		robin.entityEngine.InstantiateEntity(pidgeon.poopPrefab, robin.transform.position);
+		session.Run("frames 30");
+		float hurt = robin.GetHealth();
+		Coin coin = robin.entityEngine.InstantiateEntity(pidgeon.coinPrefab, robin.transform.position);
 		coin.Init(robin.transform.position, Vector2.up);
 		session.Run("frames 2");
 		Assert.Equal(1, robin.GetMullas());
+		Assert.True(robin.GetHealth() > hurt);
 		Assert.Contains("text \"1 Mulla\"", Commands.Show());
 		Assert.True(coin == null || coin.IsDead());
 	}

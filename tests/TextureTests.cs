@@ -103,6 +103,15 @@ public class TextureTests {
 			w.setRandomOtherTexture();
 			Assert.Equal(3 - before, w.getCurrentTextureIndex());
 		}
+		// With weight on the current texture alone, it stays instead of drawing for ever.
+		Textured(null, g => {
+			w = g.AddComponent<CustomWeightedRandomTexture>();
+			w.textures = new[] {
+				new CustomWeightedRandomTexture.WeightedTexture { texture = texs[0], weight = 0 },
+				new CustomWeightedRandomTexture.WeightedTexture { texture = texs[1], weight = 2 } };
+		});
+		Assert.True(System.Threading.Tasks.Task.Run(w.setRandomOtherTexture).Wait(2000));
+		Assert.Equal(1, w.getCurrentTextureIndex());
 	}
 
 	[Fact]

@@ -46,6 +46,9 @@ public class UtilityTests {
 		Assert.False(timer.Update(1.9f));
 		Assert.True(timer.Update(0.3f));
 		Assert.Equal(1.8f, timer.GetTimeLeft(), 4);
+		// Overshot by more than a period, it still fires on the next update.
+		Assert.True(timer.Update(4));
+		Assert.True(timer.Update(0.1f));
 	}
 
 	[Fact]
