@@ -46,12 +46,12 @@ public class CustomRandomTexture : BaseMonoBehaviour
     /// <summary>
     /// Picks from Length minus 1 slots and shifts picks at or above the current index, so the
     /// current texture is skipped with even odds; e.g. 4 textures, current 1, pick 1 becomes 2.
-    /// With one texture it picks index 1 and goes out of range.
+    /// With one texture it stays.
     /// </summary>
     public void setRandomOtherTexture()
     {
         int pick = RandomUtility.Range(0, this.textures.Length - 1);
-        if (pick >= this.currentTextureIndex)
+        if (pick >= this.currentTextureIndex && this.textures.Length > 1)
         {
             pick++;
         }

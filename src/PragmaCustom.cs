@@ -19,6 +19,6 @@ public class TextMeshProSortingLayer : MonoBehaviour
     void Start()
     {
         // Needs a Renderer on the same GameObject, or Start fails here.
-        GetComponent<Renderer>().sortingLayerID = SortingLayer.NameToID("Fuck You");
+        GetComponent<Renderer>().sortingLayerID = sortingLayer;
     }
 }

@@ -41,6 +41,7 @@ class SpeedyChainSpawner : WaveSpawner
             nSpawned++;
             if (nSpawned >= nPidgeons) {
                 SetDead(true);
+                break;
             }
         }
     }

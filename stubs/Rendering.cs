@@ -96,15 +96,6 @@ namespace UnityEngine {
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 
-	public static class SortingLayer {
-		/// A stable id made from the name.
-		public static int NameToID(string name) {
-			int h = 17;
-			foreach (char c in name) h = h * 31 + c;
-			return h;
-		}
-	}
-
 	public static class Screen {
 		public static int width => 1920;
 		public static int height => 1080;

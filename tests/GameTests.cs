@@ -76,8 +76,8 @@ public class GameTests : IDisposable {
 		Assert.True(first.body.velocity.x < 0);
 
 		WaveSpawner wave = session.All<WaveSpawner>()[0];
-		NewPidgeon diver = wave.SpawnPidgeon(wave.configs[0], 0);
-		diver.QueueTargetY(-1);
+		NewPidgeon diver = wave.SpawnPidgeon(wave.configs[0], -3);
+		diver.QueueTargetY(-4);
 		session.Run("frames 60");
 		// Level again after its dive, the pigeon has tilted back upright.
 		Assert.Equal(0, diver.rotateContainer.localEulerAngles.z);
@@ -122,7 +122,7 @@ public class GameTests : IDisposable {
 	public void HitPouchDropsACoinEachHitAndTwentyMoreAndFallsOnTheLast() {
 		session.EnterGame();
 		session.Hide("DownArrow");
-		Assert.True(session.ShootUntil(p => p.GetComponentInChildren<Pouch>(), () => session.All<Pouch>().Any(p => p.lives < 3)));
+		Assert.True(session.ShootUntil(p => p.GetComponentInChildren<Pouch>(), () => session.All<Pouch>().Any(p => p.lives < 3), 80));
 		Assert.NotEmpty(session.All<Coin>());
 		Assert.True(session.ShootUntil(p => p.GetComponentInChildren<Pouch>(), () => session.All<Pouch>().Any(p => p.IsDead()), 80));
 		Assert.True(session.All<Coin>().Count >= 21);

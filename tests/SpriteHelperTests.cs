@@ -58,13 +58,13 @@ public class SpriteHelperTests {
 			rot.minAngle = 40;
 			rot.maxAngle = 50;
 			text = new GameObject("text").AddComponent<MeshRenderer>();
-			text.gameObject.AddComponent<TextMeshProSortingLayer>();
+			text.gameObject.AddComponent<TextMeshProSortingLayer>().sortingLayer = 7;
 			doomed = new GameObject("doomed").AddComponent<DestroyAfter>();
 			doomed.time = 0.5f;
 		});
 		Frames.Step(0.25f);
 		Assert.InRange(rot.transform.localEulerAngles.z, 40, 50);
-		Assert.NotEqual(0, text.sortingLayerID);
+		Assert.Equal(7, text.sortingLayerID);
 		Assert.False(doomed == null);
 		Frames.Step(0.25f);
 		Assert.True(doomed == null);

@@ -110,7 +110,9 @@ public class TextureTests {
 				new CustomWeightedRandomTexture.WeightedTexture { texture = texs[0], weight = 0 },
 				new CustomWeightedRandomTexture.WeightedTexture { texture = texs[1], weight = 2 } };
 		});
-		Assert.True(System.Threading.Tasks.Task.Run(w.setRandomOtherTexture).Wait(2000));
+		System.Threading.Thread draw = new System.Threading.Thread(w.setRandomOtherTexture) { IsBackground = true };
+		draw.Start();
+		Assert.True(draw.Join(2000));
 		Assert.Equal(1, w.getCurrentTextureIndex());
 	}
 

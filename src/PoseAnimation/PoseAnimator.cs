@@ -265,6 +265,11 @@ namespace PoseAnimation
                     if (nextPoseIndex < index || nextPoseIndex > index + 1)
                     {
                         this.poses.RemoveAt(index);
+                        // An entry removed before the next pose shifts it down one slot.
+                        if (index < nextPoseIndex)
+                        {
+                            nextPoseIndex--;
+                        }
                         // Step back so the entry shifted into this slot is still checked.
                         index--;
                     }
