@@ -39,40 +39,40 @@ public class Flocker : UpdatableEntity {
 
 	}
 
-	private Vector2 GetCenterOfMass(List<Flocker> colliders) {
+	private Vector2 GetCenterOfMass(List<Flocker> flockers) {
 		Vector2 sum = Vector2.zero;
-		for(int i = 0; i < colliders.Count; i++) {
-			Flocker flocker = colliders[i];
+		for(int i = 0; i < flockers.Count; i++) {
+			Flocker flocker = flockers[i];
 
 			sum += (Vector2)flocker.transform.position;
 		}
 
 		// With no neighbours the zero vector is returned, avoiding division by zero.
-		if(colliders.Count > 0) {
-			sum /= colliders.Count;
+		if(flockers.Count > 0) {
+			sum /= flockers.Count;
 		}
 		return sum;
 	}
 
 
-	private void SteerAwayFromNeighbours(List<Flocker> colliders) {
-		for(int i = 0; i < colliders.Count; i++) {
-			Flocker flocker = colliders[i];
+	private void SteerAwayFromNeighbours(List<Flocker> flockers) {
+		for(int i = 0; i < flockers.Count; i++) {
+			Flocker flocker = flockers[i];
 			Vector3 direction = flocker.transform.position - transform.position;
 			if(direction.magnitude < this.minimumOtherDistance) {
 			}
 		}
 	}
 
-	private Vector2 GetAverageVelocity(List<Flocker> colliders) {
+	private Vector2 GetAverageVelocity(List<Flocker> flockers) {
 		Vector2 sum = Vector2.zero;
-		for(int i = 0; i < colliders.Count; i++) {
-			Flocker flocker = colliders[i];
+		for(int i = 0; i < flockers.Count; i++) {
+			Flocker flocker = flockers[i];
 			sum += flocker.body.velocity;
 		}
 
-		if(colliders.Count > 0) {
-			sum /= colliders.Count;
+		if(flockers.Count > 0) {
+			sum /= flockers.Count;
 		}
 		return sum;
 	}

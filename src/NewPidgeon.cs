@@ -145,9 +145,9 @@ public class NewPidgeon : CleanupEntity, Victim {
             part.Init(hitPoint, new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)));
         }
 
-        var es = Instantiate(bloodyStreamPrefab);
-        es.position = hitPoint;
-        es.parent = this.model;
+        var stream = Instantiate(bloodyStreamPrefab);
+        stream.position = hitPoint;
+        stream.parent = this.model;
 
         // Only the hit that brings lives to exactly zero starts dying, so extra hits after that
         // never trigger it twice.

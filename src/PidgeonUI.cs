@@ -20,12 +20,12 @@ public class PidgeonUI : UpdatableEntity {
   /// </summary>
   public override void UpdateEntity(float dt) {
     if(titleInterpolator != null && !titleInterpolator.isFinished()) {
-      float y = titleInterpolator.update(dt);
-      titleLabel.anchoredPosition = titleLabel.anchoredPosition.ChangeX(y);
+      float x = titleInterpolator.update(dt);
+      titleLabel.anchoredPosition = titleLabel.anchoredPosition.ChangeX(x);
     }
     if(instructionInterpolator != null && !instructionInterpolator.isFinished()) {
-      float y = instructionInterpolator.update(dt);
-      instructionLabel.anchoredPosition = instructionLabel.anchoredPosition.ChangeX(y);
+      float x = instructionInterpolator.update(dt);
+      instructionLabel.anchoredPosition = instructionLabel.anchoredPosition.ChangeX(x);
     }
   }
 

@@ -162,10 +162,10 @@ namespace DynamicMeshSystem {
 
 			for (int i = 0; i < points.Length - 1; i ++)
             {
-				DynamicMesh submesh3 = new DynamicMesh();
+				DynamicMesh segmentMesh = new DynamicMesh();
 				for (int j = 0; j < circleVertexCount; j ++)
                 {
-					DynamicMesh submesh4 = new DynamicMesh();
+					DynamicMesh quadMesh = new DynamicMesh();
 					VertexList vertices = new VertexList(4);
 
 					// Vertices 0 and 1 lie on ring i at angles j and j+1, and 2 and 3 on ring i+1
@@ -174,13 +174,13 @@ namespace DynamicMeshSystem {
 					vertices[1] = points[i] + Quaternion.LookRotation(directions[i]) * new Vector3(Mathf.Cos(angleBetweenVertices * (j + 1)), Mathf.Sin(angleBetweenVertices * (j + 1)), 0) * radius;
 					vertices[2] = points[i + 1] + Quaternion.LookRotation(directions[i + 1]) * new Vector3(Mathf.Cos(angleBetweenVertices * (j + 1)), Mathf.Sin(angleBetweenVertices * (j + 1)), 0) * radius;
 					vertices[3] = points[i + 1] + Quaternion.LookRotation(directions[i + 1]) * new Vector3(Mathf.Cos(angleBetweenVertices * j), Mathf.Sin(angleBetweenVertices * j), 0) * radius;
-					submesh4.AppendVertices(vertices);
-					submesh4.AppendTriangles(GenerateCircleTriangles(4, true));
+					quadMesh.AppendVertices(vertices);
+					quadMesh.AppendTriangles(GenerateCircleTriangles(4, true));
 
 					UVList uvList = new UVList(4);
 					for (int k = 0; k < 4; k ++)
 						uvList[k] = uv;
-					submesh4.AppendUv(uvList);
+					quadMesh.AppendUv(uvList);
 
 					NormalList normals = new NormalList(4);
 					normals[0] = Quaternion.LookRotation(directions[i]) * new Vector3(Mathf.Cos(angleBetweenVertices * j), Mathf.Sin(angleBetweenVertices * j), 0);
@@ -196,11 +196,11 @@ namespace DynamicMeshSystem {
 							normals[k] = averageNormal;
 					}
 
-					submesh4.AppendNormals(normals);
+					quadMesh.AppendNormals(normals);
 
-					submesh3.AppendMesh(submesh4);
+					segmentMesh.AppendMesh(quadMesh);
 				}
-				mesh.AppendMesh(submesh3);
+				mesh.AppendMesh(segmentMesh);
 			}
 
 			return mesh;

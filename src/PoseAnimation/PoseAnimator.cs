@@ -300,7 +300,7 @@ namespace PoseAnimation
         /// </summary>
         private PoseInterpolator CreateInterpolator()
         {
-            var i = new PoseInterpolator(poses[0].pose, false);
+            var interpolator = new PoseInterpolator(poses[0].pose, false);
             var lastTargetsValue = 0f;
 
             for (var index = 0; index < poses.Count; index++)
@@ -343,16 +343,16 @@ namespace PoseAnimation
                     easeType = iTween.EaseType.easeInOutCubic;
                 }
 
-                i.addTarget(poseEntry.pose, duration, easeType);
+                interpolator.addTarget(poseEntry.pose, duration, easeType);
 
                 // Pads the total to 1 by holding the last pose; a last pose at 0.8 adds 0.2.
                 if ((index == (poses.Count - 1)) && (poseEntry.value != 1))
                 {
-                    i.addTarget(poseEntry.pose, 1 - lastTargetsValue, iTween.EaseType.linear);
+                    interpolator.addTarget(poseEntry.pose, 1 - lastTargetsValue, iTween.EaseType.linear);
                 }
             }
 
-            return i;
+            return interpolator;
         }
 
         public Pose GetLastPose()
