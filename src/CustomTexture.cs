@@ -120,13 +120,7 @@ public class CustomTexture : BaseMonoBehaviour
         this.cached = Application.isPlaying;
         if (this.debug)
         {
-            UnityEngine.Debug.Log(string.Concat(new string[]
-            {
-                "Refreshing material for ",
-                this.gameObject.name,
-                " with texture ",
-                this.getTexture().name
-            }));
+            UnityEngine.Debug.Log("Refreshing material for " + this.gameObject.name + " with texture " + this.getTexture().name);
         }
         // The shared material is only fetched again when the texture changes, so repeated
         // refreshes reuse it.
@@ -156,14 +150,7 @@ public class CustomTexture : BaseMonoBehaviour
         {
             if (this.debug)
             {
-                UnityEngine.Debug.Log(string.Concat(new string[]
-                {
-                    "We are not playing for ",
-                    this.gameObject.name,
-                    " (",
-                    Application.isPlaying.ToString(),
-                    "), so do nothing..."
-                }));
+                UnityEngine.Debug.Log("We are not playing for " + this.gameObject.name + " (" + Application.isPlaying + "), so do nothing...");
             }
             // In edit mode nothing is assigned to the renderer; Update draws instead.
             this.meshFilter = base.GetComponent<MeshFilter>();
@@ -277,14 +264,7 @@ public class CustomTexture : BaseMonoBehaviour
         this.customizedMaterial.SetColor(colorName, color);
         if (this.debug)
         {
-            UnityEngine.Debug.Log(string.Concat(new object[]
-            {
-                "Created custom material ",
-                this.customizedMaterial,
-                " with color ",
-                color,
-                "..."
-            }));
+            UnityEngine.Debug.Log("Created custom material " + this.customizedMaterial + " with color " + color + "...");
         }
         this.setMaterial(this.customizedMaterial);
     }
@@ -320,7 +300,7 @@ public class CustomTexture : BaseMonoBehaviour
 
     public Mesh getRenderMesh()
     {
-        return (!(this.renderMesh != null)) ? this.mesh : this.renderMesh;
+        return (this.renderMesh == null) ? this.mesh : this.renderMesh;
     }
 
     public void setDebug()
@@ -357,7 +337,7 @@ public class CustomTexture : BaseMonoBehaviour
         {
             return Vector2.zero;
         }
-        return new Vector2((float)this.texture.width, (float)this.texture.height);
+        return new Vector2(this.texture.width, this.texture.height);
     }
 
     public virtual Texture getTexture()

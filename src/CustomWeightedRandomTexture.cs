@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CustomWeightedRandomTexture : BaseMonoBehaviour
 {
-    public CustomWeightedRandomTexture.WeightedTexture[] textures;
+    public WeightedTexture[] textures;
 
     private int currentTextureIndex;
 

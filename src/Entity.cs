@@ -87,7 +87,7 @@ public class Entity : AutoCachedObject {
 	}
 
 	public virtual HexSystem.Hex GetHex() {
-		return HexSystem.Hex.ConvertToHex((Vector2)GetLoc());
+		return HexSystem.Hex.ConvertToHex(GetLoc());
 	}
 
 	public int GetId() {

@@ -189,7 +189,7 @@ public class NewPidgeon : CleanupEntity, Victim {
         var dir = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
         part.minScale *= config.scale;
         part.maxScale *= config.scale;
-        part.Init((Vector2)this.transform.position, new Vector2(0, 1));
+        part.Init(this.transform.position, new Vector2(0, 1));
     }
 
     /// <summary>
@@ -322,7 +322,7 @@ public class NewPidgeon : CleanupEntity, Victim {
             rb.isKinematic = false;
             rb.velocity = new Vector2(0, 10);
             rb.angularVelocity = game.rand.GetSign() * 500;
-            var destroy = hatBody.gameObject.AddComponent<DestroyAfter>();
+            hatBody.gameObject.AddComponent<DestroyAfter>();
             for (int i = 0; i < config.hatCoinCount; i++) {
                 SpawnCoin(this.hatBody.transform.position);
             }

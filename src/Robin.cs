@@ -132,7 +132,7 @@ public class Robin : UpdatableEntity {
         }
 
         var arrowDirection = GetArrowDirection();
-        float angle = Vector2.Angle(new Vector2(1, 0), GetArrowDirection());
+        float angle = Vector2.Angle(new Vector2(1, 0), arrowDirection);
         if (arrowDirection.y < 0) {
             angle = -angle;
         }

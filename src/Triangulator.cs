@@ -57,15 +57,11 @@ public class Triangulator
                 w = 0;
             if (Snip(u, v2, w, nv, V))
             {
-                int v3, s, t;
-                v3 = V[u];
-                s = V[v2];
-                t = V[w];
-                indices.Add(v3);
-                indices.Add(s);
-                indices.Add(t);
+                indices.Add(V[u]);
+                indices.Add(V[v2]);
+                indices.Add(V[w]);
                 // Removes the clipped middle vertex by shifting the rest down.
-                for (s = v2, t = v2 + 1; t < nv; s++, t++)
+                for (int s = v2, t = v2 + 1; t < nv; s++, t++)
                 {
                     V[s] = V[t];
                 }

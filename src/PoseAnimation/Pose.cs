@@ -44,9 +44,7 @@ namespace PoseAnimation
 
         public static Pose CreatePoseFrom(Transform transform)
         {
-            var pose = new Pose(transform);
-
-            return pose;
+            return new Pose(transform);
         }
 
         /// <summary>
