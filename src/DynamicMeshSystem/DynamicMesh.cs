@@ -46,26 +46,22 @@ namespace DynamicMeshSystem
         /// </summary>
         private ExposedArrayList<Triangle> cachedTriangleList = new ExposedArrayList<Triangle>();
 
-        /// <summary>
-        /// The cast throws InvalidCastException if the piece does not also implement
-        /// DynamicContainer; the same holds for the other Append methods.
-        /// </summary>
         public void AppendVertices(VertexContainer newVertices)
         {
             vertices.Add(newVertices);
-            dynamicContainers.Add((DynamicContainer)newVertices);
+            dynamicContainers.Add(newVertices);
         }
 
         public void AppendNormals(NormalContainer newNormals)
         {
             normals.Add(newNormals);
-            dynamicContainers.Add((DynamicContainer)newNormals);
+            dynamicContainers.Add(newNormals);
         }
 
         public void AppendUv(UVContainer newUvs)
         {
             uv.Add(newUvs);
-            dynamicContainers.Add((DynamicContainer)newUvs);
+            dynamicContainers.Add(newUvs);
         }
 
         /// <summary>
@@ -75,12 +71,12 @@ namespace DynamicMeshSystem
         public void AppendTriangles(TriangleContainer newTriangles)
         {
             triangles.Add(newTriangles);
-            dynamicContainers.Add((DynamicContainer)newTriangles);
+            dynamicContainers.Add(newTriangles);
         }
 
         public void AppendColors(ColorContainer newColors) {
             colors.Add(newColors);
-            dynamicContainers.Add((DynamicContainer)newColors);
+            dynamicContainers.Add(newColors);
         }
 
         /// <summary>
